@@ -138,6 +138,17 @@ namespace Marshal.Schema
             _ordinalPosition = ordinalPosition;
             _tableName = tableName;
         }
+
+        /// <summary>
+        /// Creates a description of a table column from the names Column.ToJson writes.
+        /// </summary>
+        public Column(TableSchema ts, JSONObject json)
+            : this(ts, json.OptString(KeyCat), json.OptString(KeySchem), json.OptString(KeyName), json.OptString(KeyDataType), json.OptString(KeyTypeName),
+                json.OptInt(KeyRawColumnSize), json.OptInt(KeyPrecision), json.OptInt(KeyColumnSize) ?? 0, json.OptInt(KeyBufferLength) ?? 0,
+                json.OptBoolean(KeyNullable) ?? true, json.OptString(KeyDefaultValue), json.OptInt(KeyRawDecimalDigits), json.OptInt(KeyScale),
+                json.OptInt(KeyDecimalDigits) ?? 0, json.OptInt(KeyOrdinalPosition), json.OptString(KeyTableName))
+        {
+        }
         #endregion Constructors
 
         /// <summary>

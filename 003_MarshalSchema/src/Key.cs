@@ -121,6 +121,16 @@ namespace Marshal.Schema {
          _idx = idx;
 		}
 
+		/// <summary>
+		/// Reads the names Key.ToJson writes; a missing idx counts as 1.
+		/// </summary>
+		public Key(DBSchema dbSchema, JSONObject json)
+			: this(dbSchema, json.OptString(KeyPkTableCat), json.OptString(KeyPkTableSchem), json.OptString(KeyPkTableName), json.OptString(KeyPkColName),
+				json.OptString(KeyFkTableCat), json.OptString(KeyFkTableSchem), json.OptString(KeyFkTableName), json.OptString(KeyFkColName),
+				json.OptString(KeyFkName), json.OptString(KeyPkName), json.OptInt(KeyIdx) ?? 1)
+		{
+		}
+
 		public Key Clone()
 		{
 			return new Key(this.DBSchema, PkTableCat, PkTableSchem, PkTableName, PkColName,

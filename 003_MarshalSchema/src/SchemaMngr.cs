@@ -4,7 +4,6 @@ using System.Linq;
 
 using System.Data.Odbc;
 using SYVAZO.JSON;
-using SYVAZO.TCP;
 using Marshal.Schema.Utilities;
 
 namespace Marshal.Schema
