@@ -340,10 +340,7 @@ namespace Marshal.Schema
                         using (System.IO.MemoryStream stm = new System.IO.MemoryStream())
                         {
                             GraphImage.Save(bm, System.Drawing.Imaging.ImageFormat.Png, stm);
-                            // GetBuffer returns the whole internal buffer, which can be longer
-                            // than the written length, so the base64 may carry trailing zero bytes
-                            // after the PNG data.
-                            liste.Add(string.Format("<img class=\"db-table-fk-image\" src=\"data:image/png;base64,{0}\" alt=\"Foreign keys\" title=\"Foreign keys\" />", Convert.ToBase64String(stm.GetBuffer())));
+                            liste.Add(string.Format("<img class=\"db-table-fk-image\" src=\"data:image/png;base64,{0}\" alt=\"Foreign keys\" title=\"Foreign keys\" />", Convert.ToBase64String(stm.ToArray())));
                         }
                     }
                 }
