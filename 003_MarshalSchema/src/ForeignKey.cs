@@ -68,7 +68,7 @@ namespace Marshal.Schema
 			Table t = FkTable;
 			if (t == null)
 				return false;
-			t.LoadIndexes();
+			t.Load();
 			foreach (Index idx in t.UniqueIndexes())
 			{
 				bool covered = idx.Columns.Count > 0;

@@ -128,17 +128,18 @@ namespace Marshal.Schema
         }
 
         /// <summary>
-        /// Only Columns and Indexes are cleared. FkIn, FkOut and the index lookup keep their old
-        /// entries, and the three per-part flags stay set.
+        /// Clears everything a load fills, lookups and per-part flags included (the loaders add
+        /// foreign keys and merge index rows by name), so the reload leaves the table as a first load would.
         /// </summary>
         public override void Refresh()
         {
-            if (_loaded)
-            {
-                Columns.Clear();
-                Indexes.Clear();
-                _loaded = false;
-            }
+            Columns.Clear();
+            ColumnFinder.Clear();
+            Indexes.Clear();
+            IndexFinder.Clear();
+            FkIn.Clear();
+            FkOut.Clear();
+            _columnsLoaded = _indexesLoaded = _foreignKeysLoaded = _loaded = false;
             Load();
         }
         #endregion

@@ -103,9 +103,8 @@ namespace Marshal.Schema
         {
             if (_loaded)
             {
-                // Only the column list is cleared. ColumnFinder keeps its old entries, which the
-                // reload then overwrites key by key.
                 Columns.Clear();
+                _columnFinder.Clear();
                 _loaded = false;
             }
 
