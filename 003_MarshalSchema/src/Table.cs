@@ -60,20 +60,17 @@ namespace Marshal.Schema
         #region Loaders
 
         /// <summary>
-        /// Full load: base.Load brings the columns, then indexes and foreign keys follow, because
-        /// both refer to columns. Nothing happens if the table is already loaded.
+        /// Full load: the columns, then indexes and foreign keys follow, because both refer to
+        /// columns. Parts already loaded on their own are not loaded again. Nothing happens if the
+        /// table is already loaded.
         /// </summary>
         public override void Load()
         {
             if (!_loaded)
             {
-                base.Load();
-                DBSchema.SchemaLoader.LoadIndexes(this);
-                DBSchema.SchemaLoader.LoadForeignKeys(this);
-                _columnsLoaded = true;
-                _indexesLoaded = true;
-                _foreignKeysLoaded = true;
-                _loaded = true;
+                LoadColumns();
+                LoadIndexes();
+                LoadForeignKeys();
             }
         }
 

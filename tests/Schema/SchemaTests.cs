@@ -141,7 +141,10 @@ namespace Marshal.Tests.Schema
             JSONObject cache = new JSONObject(SchemaData.Json);
             DBSchema s = new SchemaMngr().AddSchema(new AddingLoader(cache), false);
             Table orders = s.FindTable("sales.orders");
+            // A full load after a partial one loads only the parts still missing.
+            orders.LoadForeignKeys();
             orders.Load();
+            Assert.Equal(new[] { 2, 1, 1 }, new[] { orders.FkIn.Count, orders.FkOut.Count, orders.Indexes.Count });
             s.Views[0].Load();
             // The database changes: the last column of the table and of the view is dropped.
             foreach (JSONObject t in new[] { cache.GetJSONArray("tables").GetJSONObject(2), cache.GetJSONArray("views").GetJSONObject(0) })
