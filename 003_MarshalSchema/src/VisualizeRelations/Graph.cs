@@ -395,7 +395,8 @@ namespace Marshal.Schema.VisualizeRelations
             }
             else
             {
-                Line line = _lines.LastOrDefault(l => l.Endpoint1 != null && l.InBounds(e.Location));
+                // A path is empty until the line has been painted.
+                Line line = _lines.LastOrDefault(l => l.Path.PointCount > 0 && l.InBounds(e.Location));
                 if (line != _highlighted)
                 {
                     _highlighted = line;

@@ -32,9 +32,56 @@ namespace Marshal.Schema.VisualizeRelations
             return bm;
         }
 
+        /// <summary>
+        /// GDI+ has no WMF encoder (.NET writes PNG instead, Mono throws), so a WMF is written
+        /// here: a placeable metafile holding the bitmap as one StretchDIB record.
+        /// </summary>
         public static void Save(Bitmap bm, ImageFormat format, Stream stream)
         {
-            bm.Save(stream, format);
+            if (!format.Equals(ImageFormat.Wmf))
+            {
+                bm.Save(stream, format);
+                return;
+            }
+            // The bitmap as a 24 bit bottom-up DIB, rows padded to 4 bytes.
+            int stride = (bm.Width * 3 + 3) / 4 * 4;
+            byte[] dib = new byte[40 + stride * bm.Height];
+            BitConverter.GetBytes(40).CopyTo(dib, 0);
+            BitConverter.GetBytes(bm.Width).CopyTo(dib, 4);
+            BitConverter.GetBytes(bm.Height).CopyTo(dib, 8);
+            BitConverter.GetBytes((short)1).CopyTo(dib, 12);
+            BitConverter.GetBytes((short)24).CopyTo(dib, 14);
+            for (int y = 0; y < bm.Height; y++)
+                for (int x = 0; x < bm.Width; x++)
+                {
+                    Color c = bm.GetPixel(x, y);
+                    int i = 40 + (bm.Height - 1 - y) * stride + 3 * x;
+                    dib[i] = c.B;
+                    dib[i + 1] = c.G;
+                    dib[i + 2] = c.R;
+                }
+            short w = (short)bm.Width, h = (short)bm.Height;
+            int stretchWords = 14 + dib.Length / 2;
+            BinaryWriter o = new BinaryWriter(stream);
+            // Placeable header: key, bounds in pixels at 96 per inch, checksum of its ten words.
+            short checksum = 0;
+            foreach (short word in new short[] { unchecked((short)0xCDD7), unchecked((short)0x9AC6), 0, 0, 0, w, h, 96, 0, 0 })
+            {
+                o.Write(word);
+                checksum ^= word;
+            }
+            o.Write(checksum);
+            // Header (sizes in words), window origin and extent, the StretchDIB (SRCCOPY), end.
+            o.Write((short)1); o.Write((short)9); o.Write((short)0x300); o.Write(9 + 5 + 5 + stretchWords + 3);
+            o.Write((short)0); o.Write(stretchWords); o.Write((short)0);
+            o.Write(5); o.Write((short)0x20B); o.Write((short)0); o.Write((short)0);
+            o.Write(5); o.Write((short)0x20C); o.Write(h); o.Write(w);
+            o.Write(stretchWords); o.Write((short)0xF43); o.Write(0xCC0020); o.Write((short)0);
+            foreach (short word in new short[] { h, w, 0, 0, h, w, 0, 0 })
+                o.Write(word);
+            o.Write(dib);
+            o.Write(3); o.Write((short)0);
+            o.Flush();
         }
 
         /// <summary>
@@ -59,12 +106,20 @@ namespace Marshal.Schema.VisualizeRelations
             }
         }
 
+        /// <summary>
+        /// The metafile as Save writes it (a stream: a Metafile object would be serialized as
+        /// WMF by the clipboard, which GDI+ cannot encode) and, for programs that take no
+        /// metafile, the bitmap.
+        /// </summary>
         public static void CopyToClipboardAsWmf(Graph graph)
         {
+            Bitmap bm = GraphContentAsBitmap(graph);
             MemoryStream stream = new MemoryStream();
-            Save(GraphContentAsBitmap(graph), ImageFormat.Wmf, stream);
+            Save(bm, ImageFormat.Wmf, stream);
             stream.Position = 0;
-            Clipboard.SetDataObject(new DataObject(DataFormats.MetafilePict, stream), true);
+            DataObject data = new DataObject(DataFormats.MetafilePict, stream);
+            data.SetImage(bm);
+            Clipboard.SetDataObject(data, true);
         }
 
         public static void CopyToClipboardAsBmp(Graph graph)
