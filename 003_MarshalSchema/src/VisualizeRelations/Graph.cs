@@ -310,7 +310,7 @@ namespace Marshal.Schema.VisualizeRelations
         /// Paints the lines, then the boxes back to front, then the line under the pointer.
         /// Selection handles are left out when selection is false.
         /// </summary>
-        public void PaintContent(Graphics g, bool selection)
+        internal void PaintContent(Graphics g, bool selection)
         {
             PlaceEndpoints();
             // A line lays out its path only while the path is empty.

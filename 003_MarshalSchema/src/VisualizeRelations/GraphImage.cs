@@ -86,13 +86,15 @@ namespace Marshal.Schema.VisualizeRelations
 
         /// <summary>
         /// Asks for a file name, starting with the suggested one, and saves the diagram there.
+        /// The suggestion loses its identifier quotes (the file dialogs read quotes as a list of
+        /// names) and has other characters a file name cannot hold replaced.
         /// </summary>
         public static void SaveGraphContentAs(Graph graph, ImageFormat format, string suggestedName)
         {
             string extension = Path.GetExtension(suggestedName);
             using (SaveFileDialog dialog = new SaveFileDialog())
             {
-                dialog.FileName = string.Join("_", suggestedName.Split(Path.GetInvalidFileNameChars()));
+                dialog.FileName = string.Join("_", suggestedName.Replace("\"", "").Split(Path.GetInvalidFileNameChars()));
                 dialog.DefaultExt = extension;
                 dialog.Filter = string.Format("{0} image (*{1})|*{1}|All files (*.*)|*.*", format, extension);
                 if (dialog.ShowDialog() == DialogResult.OK)
