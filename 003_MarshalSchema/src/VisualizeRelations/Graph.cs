@@ -310,7 +310,7 @@ namespace Marshal.Schema.VisualizeRelations
         /// Paints the lines, then the boxes back to front, then the line under the pointer.
         /// Selection handles are left out when selection is false.
         /// </summary>
-        public void PaintContent(Graphics g, bool selection)
+        internal void PaintContent(Graphics g, bool selection)
         {
             PlaceEndpoints();
             // A line lays out its path only while the path is empty.
@@ -395,7 +395,8 @@ namespace Marshal.Schema.VisualizeRelations
             }
             else
             {
-                Line line = _lines.LastOrDefault(l => l.Endpoint1 != null && l.InBounds(e.Location));
+                // A path is empty until the line has been painted.
+                Line line = _lines.LastOrDefault(l => l.Path.PointCount > 0 && l.InBounds(e.Location));
                 if (line != _highlighted)
                 {
                     _highlighted = line;
