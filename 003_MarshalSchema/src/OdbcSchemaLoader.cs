@@ -36,6 +36,8 @@ namespace Marshal.Schema
 		{
 			_connectionString = connectionString;
 			_restrictionValues = restrictionValues;
+			// Mono binds the DllImport when it compiles LoadForeignKeys, so the helper is extracted before that
+			SaveEmbeddedDll(Environment.Is64BitProcess ? "MarshalODBC64.dll" : "MarshalODBC86.dll");
 		}
 
 		public OdbcSchemaLoader(string connectionString, string userID, string password)
