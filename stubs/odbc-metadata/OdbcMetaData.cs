@@ -10,7 +10,7 @@ namespace OdbcMetaData
 {
 	public static class OdbcMetaDataResource
 	{
-		public const string ResourceName = "System.Data.Odbc.OdbcMetaData.xml";
+		private const string ResourceName = "System.Data.Odbc.OdbcMetaData.xml";
 
 		private static bool _installed;
 

@@ -43,10 +43,10 @@ static void putS(Buf *b, const SQLWCHAR *s, SQLLEN len)
 	put(b, '"');
 }
 
-/* SQLForeignKeys result columns, in the order of the JSON names */
-static const int cols[] = { 1, 2, 3, 4, 5, 6, 7, 8, 12, 13 };
+/* SQLForeignKeys result columns, read in ascending order, and their JSON names (KEY_SEQ is idx) */
+static const int cols[] = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 12, 13 };
 static const char *names[] = { "pkTableCat", "pkTableSchem", "pkTableName", "pkColName", "fkTableCat",
-	"fkTableSchem", "fkTableName", "fkColName", "fkName", "pkName" };
+	"fkTableSchem", "fkTableName", "fkColName", "idx", "fkName", "pkName" };
 
 static void keys(Buf *b, SQLHSTMT st)
 {
@@ -56,19 +56,22 @@ static void keys(Buf *b, SQLHSTMT st)
 	char n[16];
 	int i, first = 1;
 	while (SQL_SUCCEEDED(SQLFetch(st))) {
-		putA(b, first ? "{" : ",{");
+		if (!first) put(b, ',');
 		first = 0;
-		for (i = 0; i < 10; i++) {
-			v[0] = 0;
-			if (!SQL_SUCCEEDED(SQLGetData(st, cols[i], SQL_C_WCHAR, v, sizeof(v), &len))) len = SQL_NULL_DATA;
-			putA(b, "\""); putA(b, names[i]); putA(b, "\":");
-			putS(b, v, len);
-			put(b, ',');
+		for (i = 0; i < 11; i++) {
+			putA(b, i ? ",\"" : "{\""); putA(b, names[i]); putA(b, "\":");
+			if (cols[i] == 9) {
+				idx = 0;
+				SQLGetData(st, 9, SQL_C_SLONG, &idx, 0, &len);
+				snprintf(n, sizeof(n), "%d", (int)idx);
+				putA(b, n);
+			} else {
+				v[0] = 0;
+				if (!SQL_SUCCEEDED(SQLGetData(st, cols[i], SQL_C_WCHAR, v, sizeof(v), &len))) len = SQL_NULL_DATA;
+				putS(b, v, len);
+			}
 		}
-		idx = 0;
-		SQLGetData(st, 9, SQL_C_SLONG, &idx, 0, &len);
-		snprintf(n, sizeof(n), "%d", (int)idx);
-		putA(b, "\"idx\":"); putA(b, n); put(b, '}');
+		put(b, '}');
 	}
 }
 
