@@ -232,9 +232,8 @@ namespace Marshal.Schema
                   string typeName = j.OptString("type_name");
                   // (COLUMN_SIZE int) => column size.
                   int? columnSize = j.OptInt("column_size");
-                  // (NUM_PREC_RADIX int) => Radix (typically either 10 or 2)
-                  int? numPrecRadix =j.OptInt("num_prec_radix");
-                  int size = Math.Max(columnSize ?? 0, numPrecRadix ?? 0);
+                  // no PRECISION beside COLUMN_SIZE: NUM_PREC_RADIX is a radix (typically either 10 or 2)
+                  int size = columnSize ?? 0;
                   // not defined in System.Data.SqlClient.SqlConnection.GetSchema("Columns")
                   int hashColumnSize = 0;
                   // (NULLABLE int) => is NULL allowed.
@@ -251,7 +250,7 @@ namespace Marshal.Schema
 
                   ts.AddColumn(
                      new Column(ts, tableCat, tableSchem, columnName,
-                        sqlType, typeName, columnSize, numPrecRadix, size, hashColumnSize, nullable,
+                        sqlType, typeName, columnSize, null, size, hashColumnSize, nullable,
                         columnDef, decimalDigits, radix, scale, ordinalPosition,
                         collationName)
                    );
