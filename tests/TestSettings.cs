@@ -1,4 +1,8 @@
 using System;
+using Xunit;
+
+// SchemaLoader.ExceptionHandling is process-wide and WinForms wants one thread: no parallel test classes.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Marshal.Tests
 {
