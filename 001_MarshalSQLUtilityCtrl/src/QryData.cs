@@ -46,11 +46,13 @@ namespace Marshal.SQLUtility.Ctrl
             {
                 retType = OdbcType.SmallInt;
             }
-            else if( DataType == typeof(Int32) || DataType == typeof(int) || DataType == typeof(decimal))
+            else if( DataType == typeof(Int32) || DataType == typeof(int))
             {
-                // Decimal maps to Int as well, so a parameter of this type is sent as an integer
-                // type.
                 retType = OdbcType.Int;
+            }
+            else if( DataType == typeof(decimal))
+            {
+                retType = OdbcType.Decimal;
             }
             else if( DataType == typeof(Int64))
             {

@@ -19,10 +19,11 @@ namespace Marshal.SQLUtility.Ctrl
 
     string _connectionString = string.Empty;
     /// <summary>
-    /// Static, so the byte budget for kept BLOBs is shared by every QueryControl and is never reset
-    /// by this class; only the AmountStoredData setter lowers it.
+    /// Static, so the byte budget for kept BLOBs is shared by every QueryControl. Each control
+    /// gives its share (_storedData) back when it clears its results.
     /// </summary>
     static int _amountStoredData;
+    int _storedData;
     const int _maxData = 40000000;
     const int _maxRows = 10000; /* Display a maximum of 10000 rows per result view */
     private MessageHandler _messageCallback;
@@ -160,6 +161,7 @@ namespace Marshal.SQLUtility.Ctrl
           cell.Tag = data.Value;
           cell.ToolTipText = "Double-click to save BLOB to file";
           AmountStoredData += (data.Value as byte[]).Length;
+          _storedData += (data.Value as byte[]).Length;
         }
         row.Cells.Add(cell);
       }
@@ -260,7 +262,7 @@ namespace Marshal.SQLUtility.Ctrl
     /// A delimiter counts only when it is alone on a line after trimming, and the match is
     /// case-sensitive. "SELECT 1\nGO\nSELECT 2" gives two statements. Chunks that are empty or only
     /// whitespace between delimiters are dropped, and text after the last delimiter becomes the
-    /// last statement.
+    /// last statement unless it is blank too.
     /// </summary>
     private string[] SplitStatementsOnDelimiter()
     {
@@ -298,7 +300,7 @@ namespace Marshal.SQLUtility.Ctrl
           }
         }
       }
-      if (!string.IsNullOrEmpty(statement))
+      if (!string.IsNullOrWhiteSpace(statement))
       {
         items.Add(statement);
       }
@@ -629,10 +631,10 @@ namespace Marshal.SQLUtility.Ctrl
       if (e.Node != null && e.Node.Tag != null && e.Node.Tag is TableSchema)
       {
         TableSchema tb = e.Node.Tag as TableSchema;
-        // Loaded is read before LoadColumns changes it. The icon swap and the expand then happen
-        // only on the first load, so a node the user collapsed is not expanded again on later
-        // selections.
-        bool isLoaded = tb.Loaded;
+        // The loaded state is read before LoadColumns changes it. The icon swap and the expand
+        // then happen only on the first load, so a node the user collapsed is not expanded again
+        // on later selections. A Table counts as loaded once its columns are.
+        bool isLoaded = tb is Table ? (tb as Table).ColumnsLoaded : tb.Loaded;
         
         SchemaTree_LoadColumns(e.Node);
 
@@ -697,7 +699,9 @@ namespace Marshal.SQLUtility.Ctrl
             migt.Text = "Visualize relations";
             migt.Click += new EventHandler(SchemaTree_ContextMenuItem_Click);
             migt.Tag = tn;
-            // The item is disabled when the table has no incoming or outgoing foreign keys.
+            // The item is disabled when the table has no incoming or outgoing foreign keys, which
+            // are loaded first: the tree loads columns only.
+            (tn.Tag as Table).LoadForeignKeys();
             migt.Enabled = (tn.Tag as Table).FkIn.Count > 0 || (tn.Tag as Table).FkOut.Count > 0;
             ctl.MenuItems.Add(migt);
           }
@@ -787,8 +791,7 @@ namespace Marshal.SQLUtility.Ctrl
               else if (tn.Tag is Column)
               {
                 this._queryTextBox.Text = "";
-                // Only the table's Name is used here, without its schema.
-                this._queryTextBox.Text = "SELECT " + ds.Quote((tn.Tag as Column).Name) + " FROM " + ds.Quote((tn.Tag as Column).TableSchema.Name);
+                this._queryTextBox.Text = "SELECT " + ds.Quote((tn.Tag as Column).Name) + " FROM " + (tn.Tag as Column).TableSchema.NameWithSchema(true);
               }
             }
             break;
@@ -891,6 +894,8 @@ namespace Marshal.SQLUtility.Ctrl
             // Old tabs are cleared only after the connection opens, so a failed connect leaves the
             // previous results visible.
             this._resultTabControl.TabPages.Clear();
+            AmountStoredData -= _storedData;
+            _storedData = 0;
             // All statements share one connection. The first exception stops the remaining
             // statements; tabs already filled stay, and the failing statement's tab has no grid.
             foreach (string statement in statements)

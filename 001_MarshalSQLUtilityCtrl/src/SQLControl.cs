@@ -114,12 +114,14 @@ namespace Marshal.SQLUtility.Ctrl
             Marshal.Schema.DBSchema dbSchema = null;
             try
             {
-                dbSchema = _schemaManager.AddSchema(_connectionStringComboBox.Text);
+                dbSchema = _schemaManager.AddSchema(_connectionStringComboBox.Text, false);
             }
             catch (System.Exception ex)
             {
                 WriteMessage(ex, true);
             }
+
+            Cursor = Cursors.Default;
 
             // On success every query tab rebuilds its schema tree and Connect is disabled.
             // UpdateConnectionStrings or FlushSchema enable it again.
@@ -133,7 +135,6 @@ namespace Marshal.SQLUtility.Ctrl
                     }   
                 }
 
-                Cursor = Cursors.Default;
                 _connectButton.Enabled = false;
 
                 _tableComboBox.Items.Clear();
@@ -188,7 +189,7 @@ namespace Marshal.SQLUtility.Ctrl
 
             try
             {
-                Marshal.Schema.DBSchema dbSchema = _schemaManager.AddSchema(_connectionStringComboBox.Text);
+                Marshal.Schema.DBSchema dbSchema = _schemaManager.AddSchema(_connectionStringComboBox.Text, false);
 
                 foreach (Marshal.Schema.TableSchema t in dbSchema.Tables)
                 {
@@ -310,7 +311,7 @@ namespace Marshal.SQLUtility.Ctrl
             // The caption comes from the current count of tabs whose caption starts with "Query",
             // not from the highest number used. The first tab is "Query " with an empty suffix,
             // the next "Query 1", and so on.
-            return new QueryTab("Query " + (CountQueryTabs() > 0 ? CountQueryTabs().ToString() : ""), _connectionStringComboBox.Text, WriteMessage, allowClose: true);
+            return new QueryTab("Query " + (CountQueryTabs() > 0 ? CountQueryTabs().ToString() : ""), _connectionStringComboBox.Text, WriteMessage, dynamic: true);
         }
 
         public QueryTab InsertNewQueryTab(string query)
@@ -325,6 +326,7 @@ namespace Marshal.SQLUtility.Ctrl
             }
 
             tp = NewQueryTab();
+            tp.ContextMenu = NewQueryContextMenu(tp, tp.Dynamic);
             _tabControl.TabPages.Insert(lastQueryTabIndex + 1, tp);
             _tabControl.SelectedTab = tp;
 
@@ -460,7 +462,7 @@ namespace Marshal.SQLUtility.Ctrl
 
             name.Value = c.Name;
             dataType.Value = c.RISEDataType;
-            nullable.Value = c.Nullable;
+            nullable.Value = c.Nullable.ToString();
             defaultValue.Value = c.DefaultValue;
             bufferLength.Value = c.BufferLength.ToString();
             columnSize.Value = c.ColumnSize.ToString();
@@ -492,7 +494,7 @@ namespace Marshal.SQLUtility.Ctrl
             _columnDataGridView.Rows.Clear();
             try
             {                       
-                Marshal.Schema.TableSchema t = _schemaManager.AddSchema(_connectionStringComboBox.Text).FindTableOrView(_tableTextBox.Text);
+                Marshal.Schema.TableSchema t = _schemaManager.AddSchema(_connectionStringComboBox.Text, false).FindTableOrView(_tableTextBox.Text);
                 if (t != null)
                 {
                     t.Load();
@@ -571,7 +573,7 @@ namespace Marshal.SQLUtility.Ctrl
 
             try
             {
-                Marshal.Schema.DBSchema dbSchema = _schemaManager.AddSchema(_connectionStringComboBox.Text);
+                Marshal.Schema.DBSchema dbSchema = _schemaManager.AddSchema(_connectionStringComboBox.Text, false);
 
                 // Tables are filled with LoadColumns and views with Load. The two loops only
                 // differ in that call.
@@ -1070,7 +1072,10 @@ namespace Marshal.SQLUtility.Ctrl
                     throw new Exception("Save as file failed. The selected tab contains no datagrid.");
                 }
 
-                WriteMessage("Saved file: " + fileName, false);
+                if (!string.IsNullOrEmpty(fileName))
+                {
+                    WriteMessage("Saved file: " + fileName, false);
+                }
             }
             catch (Exception ex)
             {

@@ -265,7 +265,7 @@ namespace Marshal.Schema
             }
         }
 
-        public string NameWithSchema(bool quoted)
+        public string NameWithSchema(bool quoted = false)
         {
             List<String> components = new List<string>();
 
