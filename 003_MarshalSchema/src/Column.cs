@@ -84,7 +84,7 @@ namespace Marshal.Schema
             _dataType = DBSchema.SafeStringValue(dr, "DATA_TYPE");
             _typeName = DBSchema.SafeStringValue(dr, "TYPE_NAME");
 
-            _rawColumnSize = DBSchema.SafeIntValue(dr, "COLUMN_SIZE");
+            _rawColumnSize = DBSchema.SafeIntQValue(dr, "COLUMN_SIZE");
             _precision = DBSchema.SafeIntQValue(dr, "PRECISION");
             // Catalog rowsets report a column's length as COLUMN_SIZE or as PRECISION, depending
             // on the driver. Taking the larger lets whichever one is present win, and a missing
@@ -331,7 +331,7 @@ namespace Marshal.Schema
             // Constructing the writer from a file name creates the file or overwrites an existing
             // one. Missing nullable values are written as empty elements. Nullable is written as
             // "True" or "False".
-            XmlTextWriter writer = new XmlTextWriter(fileName, System.Text.Encoding.UTF8);
+            using XmlTextWriter writer = new XmlTextWriter(fileName, System.Text.Encoding.UTF8);
             writer.Formatting = System.Xml.Formatting.Indented;
             writer.WriteStartDocument();
             writer.WriteStartElement("MS", "Column", "http://schemas.example/Marshal/Schema");
@@ -535,7 +535,7 @@ namespace Marshal.Schema
                 case ColumnType.DATE: return OdbcType.Date;
                 case ColumnType.DECIMAL: return OdbcType.Decimal;
                 case ColumnType.DISTINCT: return OdbcType.Image;
-                case ColumnType.DOUBLE: return OdbcType.Decimal;
+                case ColumnType.DOUBLE: return OdbcType.Double;
                 case ColumnType.FLOAT: return OdbcType.Real;
                 case ColumnType.INTEGER: return OdbcType.Int;
                 case ColumnType.JAVA_OBJECT: return OdbcType.Image;

@@ -584,7 +584,7 @@ namespace Marshal.Schema
             schemaRequest.Put("schema_idx_table_schem", JsonTcpSchemaLoader.SchemHelper(tableSchem));
             schemaRequest.Put("schema_idx_table_name", tableName);
             schemaRequest.Put("schema_idx_unique", unique);
-            schemaRequest.Put("schema_idx_approximate ", approximate);
+            schemaRequest.Put("schema_idx_approximate", approximate);
             if (!string.IsNullOrEmpty(forName))
             {
                requestJson.Put("forname", forName);

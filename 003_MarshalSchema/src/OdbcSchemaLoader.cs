@@ -269,10 +269,10 @@ namespace Marshal.Schema
 
 		public override void LoadForeignKeys(Table t)
 		{
+			IntPtr outjson = IntPtr.Zero;
+			IntPtr injson = IntPtr.Zero;
 			try
 			{
-				IntPtr outjson = IntPtr.Zero;
-				IntPtr injson = IntPtr.Zero;
 				if (Environment.Is64BitProcess)
 				{
 					SaveEmbeddedDll("MarshalODBC64.dll");
@@ -313,8 +313,6 @@ namespace Marshal.Schema
 						t.FkIn.Add(new ForeignKey(k, keys));
 					}
 				}
-				System.Runtime.InteropServices.Marshal.FreeCoTaskMem(outjson);
-				System.Runtime.InteropServices.Marshal.FreeCoTaskMem(injson);
 			}
 			catch (Exception e)
 			{
@@ -322,6 +320,11 @@ namespace Marshal.Schema
 				{
 					throw e;
 				}
+			}
+			finally
+			{
+				System.Runtime.InteropServices.Marshal.FreeCoTaskMem(outjson);
+				System.Runtime.InteropServices.Marshal.FreeCoTaskMem(injson);
 			}
 		}
 
@@ -427,11 +430,14 @@ namespace Marshal.Schema
 							throw e;
 						}
 					}
-					if (con.State == ConnectionState.Open)
+					finally
 					{
-						con.Close();
+						if (con.State == ConnectionState.Open)
+						{
+							con.Close();
+						}
+						con.Dispose();
 					}
-					con.Dispose();
 				}
 				catch (Exception e)
 				{

@@ -147,9 +147,10 @@ namespace Marshal.Schema
 		/// </summary>
 		protected void SaveEmbeddedDll(string name)
 		{
+			string path = null;
 			try
 			{
-				string path = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), name);
+				path = Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), name);
 				if (!File.Exists(path))
 				{
 					using (Stream s = GetType().Assembly.GetManifestResourceStream("Marshal.Schema.Wrapper." + name))
@@ -163,6 +164,9 @@ namespace Marshal.Schema
 			}
 			catch (Exception)
 			{
+				// A partly written helper would pass the exists check from then on
+				if (path != null)
+					File.Delete(path);
 			}
 		}
 

@@ -409,18 +409,21 @@ namespace Marshal.Schema
         /// <param name="connectionString"></param>
         public void RemoveSchema(string connectionString)
         {
-            // Not locked, unlike the add methods. It is also called from within AddSchema while
-            // that lock is held.
-            if (OnBeforeSchemaRemoved(connectionString))
+            // Locked like the add methods; the lock is re-entrant, so the call from within
+            // AddSchema, which holds it already, goes on.
+            lock (this)
             {
-                // A null or empty connection string clears every schema, not just one. The hooks
-                // receive that same null or empty value, so a hook can tell a clear-all apart from
-                // a single removal.
-                if (string.IsNullOrEmpty(connectionString))
-                    this._schemas.Clear();
-                else
-                    this._schemas.Remove(connectionString);
-                OnAfterSchemaRemoved(connectionString);
+                if (OnBeforeSchemaRemoved(connectionString))
+                {
+                    // A null or empty connection string clears every schema, not just one. The hooks
+                    // receive that same null or empty value, so a hook can tell a clear-all apart from
+                    // a single removal.
+                    if (string.IsNullOrEmpty(connectionString))
+                        this._schemas.Clear();
+                    else
+                        this._schemas.Remove(connectionString);
+                    OnAfterSchemaRemoved(connectionString);
+                }
             }
         }
 
@@ -432,14 +435,17 @@ namespace Marshal.Schema
         {
             // Same rules as the overload above, using the passed delegates. A null before-delegate
             // means the removal always goes ahead.
-            if (beforeSchemaRemovedDelegate == null || beforeSchemaRemovedDelegate(connectionString))
+            lock (this)
             {
-                if (string.IsNullOrEmpty(connectionString))
-                    this._schemas.Clear();
-                else
-                    this._schemas.Remove(connectionString);
-                if (afterSchemaRemovedDelegate != null)
-                    afterSchemaRemovedDelegate(connectionString);
+                if (beforeSchemaRemovedDelegate == null || beforeSchemaRemovedDelegate(connectionString))
+                {
+                    if (string.IsNullOrEmpty(connectionString))
+                        this._schemas.Clear();
+                    else
+                        this._schemas.Remove(connectionString);
+                    if (afterSchemaRemovedDelegate != null)
+                        afterSchemaRemovedDelegate(connectionString);
+                }
             }
         }
     }

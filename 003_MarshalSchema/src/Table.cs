@@ -358,7 +358,7 @@ namespace Marshal.Schema
 
         public override void Save(string fileName)
         {
-            XmlTextWriter w = new XmlTextWriter(fileName, Encoding.UTF8);
+            using XmlTextWriter w = new XmlTextWriter(fileName, Encoding.UTF8);
             w.Formatting = System.Xml.Formatting.Indented;
             w.WriteStartDocument();
             // This file form also records the connection string, which the writer overload leaves

@@ -29,7 +29,7 @@ namespace Marshal.Schema
         {
             // Writes a standalone document. Unlike the writer overload, it also records the owning
             // schema's connection string, so DBSchema must not be null here.
-            System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(fileName, Encoding.UTF8);
+            using System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(fileName, Encoding.UTF8);
             writer.Formatting = System.Xml.Formatting.Indented;
             writer.WriteStartDocument();
             writer.WriteStartElement("MS", "View", "http://www.vendor.example/Marshal/Schema");
@@ -53,7 +53,6 @@ namespace Marshal.Schema
             writer.WriteEndElement();
             writer.WriteEndDocument();
             writer.Flush();
-            // Not wrapped in try/finally, so an exception above leaves the file handle open.
             writer.Close();
         }
 

@@ -66,6 +66,23 @@ namespace Marshal.Tests.Diagram
             Assert.Equal(new Size(content.Right + 20, content.Bottom + 20), g.Size);
         }
 
+        [Fact]
+        public void ParallelRelationsJoinBothBoxesAndFollowAMove()
+        {
+            Graph g = Show("sales.orders");
+            Line first = LineTo(g, "sales.customer");
+            // A second relation between the same two boxes, given the foreign-key box first.
+            Line second = new LineRelation(first.Endpoint1.Node, first.Endpoint2.Node);
+            Assert.Same(first.Endpoint2.Node, second.Endpoint2.Node);
+            second.Endpoint1.NodeSide = first.Endpoint1.NodeSide;
+            second.Endpoint2.NodeSide = first.Endpoint2.NodeSide;
+            GraphImage.GraphContentAsBitmap(g).Dispose();
+            Assert.Equal(second.Endpoint2.Location, Point.Round(second.Path.PathPoints.Last()));
+            first.Endpoint2.Node.Y += 40;
+            GraphImage.GraphContentAsBitmap(g).Dispose();
+            Assert.Equal(second.Endpoint2.Location, Point.Round(second.Path.PathPoints.Last()));
+        }
+
         static string[] Ends(Line l) => new[] { l.Endpoint1, l.Endpoint2 }.Select(e => e.Node.Name + " " + e.GetType().Name + " " + e.NodeSide).ToArray();
 
         [Fact]

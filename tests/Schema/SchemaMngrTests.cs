@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using Marshal.Schema;
 using SYVAZO.JSON;
 using Xunit;
@@ -39,6 +40,24 @@ namespace Marshal.Tests.Schema
             Assert.Equal(new[] { "DSN=x" }, m.Schemas.Keys);
             m.RemoveSchema(null);
             Assert.Empty(m.Schemas);
+        }
+
+        [Fact]
+        public void RemoveWaitsForAnAddInProgress()
+        {
+            using (ManualResetEventSlim loading = new ManualResetEventSlim(), release = new ManualResetEventSlim())
+            {
+                SchemaMngr m = new SchemaMngr((s, all) => { loading.Set(); release.Wait(); return true; });
+                Thread add = new Thread(() => m.AddSchema(SchemaData.Json)), clear = new Thread(() => m.RemoveSchema(null));
+                add.Start();
+                loading.Wait();
+                clear.Start();
+                Assert.False(clear.Join(300));
+                release.Set();
+                add.Join();
+                clear.Join();
+                Assert.Empty(m.Schemas);
+            }
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using Marshal.Schema.VisualizeRelations.Common;
@@ -313,12 +312,6 @@ namespace Marshal.Schema.VisualizeRelations
         internal void PaintContent(Graphics g, bool selection)
         {
             PlaceEndpoints();
-            // A line lays out its path only while the path is empty.
-            foreach (Line line in _lines)
-            {
-                line.Path.Dispose();
-                line.Path = new GraphicsPath();
-            }
             _paintSelection = selection;
             try
             {

@@ -36,9 +36,7 @@ namespace Marshal.Schema.VisualizeRelations.Lines
     {
       //create endpoints
       GraphTableFk fkTable = g1 is GraphTableFk ? g1 as GraphTableFk : g2 as GraphTableFk;
-      // When g1 is itself the FK node, it is also picked here, since GraphTableFk derives from
-      // GraphTable.
-      GraphTable graphTable = g1 is GraphTable ? g1 as GraphTable : g2 as GraphTable;
+      GraphTable graphTable = g1 is GraphTable && g1 != fkTable ? g1 as GraphTable : g2 as GraphTable;
       if (fkTable != null && fkTable.Fk != null && graphTable != null)
       {
         if (fkTable is GraphTableFkIn)
@@ -178,6 +176,7 @@ namespace Marshal.Schema.VisualizeRelations.Lines
         }
         if (intersectionLines.Count == 1)
         {
+          Path.Dispose();
           Path = CreateLinePath( Endpoint1, Endpoint2, 0 );
         }
         else
@@ -185,10 +184,10 @@ namespace Marshal.Schema.VisualizeRelations.Lines
           //on the same side there is two or more lines between the same two nodes
           for (int i = 0; i < intersectionLines.Count; i++)
           {
-            // Only lines that have no path yet are built, so each one is laid out once. With 3
-            // lines the shifts are -12, 0 and 12; with 2 they are -12 and 0.
-            if (intersectionLines[i].Line.Path.PointCount == 0)
-              intersectionLines[i].Line.Path = CreateLinePath
+            // Every line is laid out again, so moved nodes are picked up. With 3 lines the shifts
+            // are -12, 0 and 12; with 2 they are -12 and 0.
+            intersectionLines[i].Line.Path.Dispose();
+            intersectionLines[i].Line.Path = CreateLinePath
               (
                 intersectionLines[i].Line.Endpoint1,
                 intersectionLines[i].Line.Endpoint2,
