@@ -142,14 +142,14 @@ namespace Marshal.SQLUtility.Ctrl
                 DataType == typeof(float) ||
                 DataType == typeof(double) )
             {
-                // Numbers are written with the current culture, so a double may carry a comma
-                // decimal separator.
-                retValue = Value.ToString();
+                // Numbers are written culture-invariant, with a point as the decimal separator.
+                retValue = Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                // Decimal, bool and other types land here and are quoted like strings.
-                retValue = "\'" + Value.ToString().Replace("\'", "\'\'") + "\'";
+                // Decimal, bool and other types land here and are quoted like strings, written
+                // culture-invariant.
+                retValue = "\'" + Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture).Replace("\'", "\'\'") + "\'";
             }
             return retValue;
         }

@@ -796,7 +796,7 @@ namespace Marshal.SQLUtility.Ctrl
             }
             break;
           case "Visualize relations":
-            // Any failure while opening the relations view is ignored without a message.
+            // A failure while opening the relations view is reported as a message.
             try
             {
               if (tn != null && tn.Tag != null && tn.Tag is Table)
@@ -810,8 +810,14 @@ namespace Marshal.SQLUtility.Ctrl
                 }
               }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+              string message = ex.Message;
+              if (ex.InnerException != null)
+              {
+                message += "\r\n\r\n" + ex.InnerException.Message;
+              }
+              WriteMessage(message, true);
             }
             break;
           default:

@@ -994,14 +994,14 @@ namespace Marshal.SQLUtility.Ctrl
         /// </summary>
         string SaveAsText(string fileName, List<List<string>> data)
         {
-            SaveFileDialog sfd = new SaveFileDialog();
+            using SaveFileDialog sfd = new SaveFileDialog();
             sfd.DefaultExt = ".txt";
             sfd.Filter = "Text files (*.txt)|*.txt|CSV files (*.csv)|*.csv|All files (*.*)|*.*";
             sfd.FileName = fileName;
 
             if (sfd.ShowDialog() == DialogResult.OK)
             {
-                FrmSaveAsText fm = new FrmSaveAsText();
+                using FrmSaveAsText fm = new FrmSaveAsText();
                 fm.Init(sfd.FileName, data);
 
                 if (fm.ShowDialog() == DialogResult.OK)

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Marshal.SQLUtility.Ctrl;
 using Xunit;
@@ -208,6 +210,22 @@ namespace Marshal.Tests.SqlUtility
             Find<ComboBox>("_findTableOperatorComboBox").SelectedIndex = 0;
             Click("_findTables2Button");
             Assert.Equal(new[] { "sales.invoice" }, Column(Grid("_findTablesDataGridView"), 0).Where(t => t.StartsWith("sales.")));
+        }
+
+        [Fact]
+        public void InlinedNumbersKeepThePointUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("8.75", new QryData(8.75, typeof(double)).ValueAsJoinString());
+                Assert.Equal("'8.75'", new QryData(8.75m, typeof(decimal)).ValueAsJoinString());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
