@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using SYVAZO.JSON;
@@ -14,6 +15,9 @@ namespace Marshal.Tests.SYVAZO
         public DateTime When { get; set; }
         public byte[] Data { get; set; }
         public string Missing { get; set; }
+        public int[] Ids { get; set; }
+        public List<Point3> Parts { get; set; }
+        public double Sum => X + Y;
     }
 
     public class JsonTests
@@ -49,7 +53,8 @@ namespace Marshal.Tests.SYVAZO
         [Fact]
         public void EncodeAndDecodeOfAnObject()
         {
-            var p = new Point3 { Name = "p\u00f1", X = 3, Y = 1.25, When = new DateTime(2020, 1, 2, 3, 4, 5), Data = new byte[] { 1, 2 } };
+            var p = new Point3 { Name = "p\u00f1", X = 3, Y = 1.25, When = new DateTime(2020, 1, 2, 3, 4, 5), Data = new byte[] { 1, 2 },
+                Ids = new[] { 4, 5 }, Parts = new List<Point3> { new Point3 { Name = "part" } } };
             var back = (Point3)JSONObject.Decode(new JSONObject(JSONObject.Encode(p).ToString()));
             Assert.Equal(p.Name, back.Name);
             Assert.Equal(3, back.X);
@@ -57,6 +62,8 @@ namespace Marshal.Tests.SYVAZO
             Assert.Equal(p.When, back.When);
             Assert.Equal(p.Data, back.Data);
             Assert.Null(back.Missing);
+            Assert.Equal(p.Ids, back.Ids);
+            Assert.Equal("part", back.Parts[0].Name);
         }
 
         [Fact]

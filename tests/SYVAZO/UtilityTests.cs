@@ -11,20 +11,29 @@ namespace Marshal.Tests.SYVAZO
 {
     public class UtilityTests
     {
+        class MappedJSONXml : JSONXml
+        {
+            public MappedJSONXml(JSONObject json) : base(json) { }
+            public int Mapped => _objectMap.Count;
+        }
+
         [Fact]
         public void JSONXmlSelectsObjectsBack()
         {
             var json = new JSONObject("{\"team\": {\"name\": \"a b\", \"member\": [{\"id\": 1}, {\"id\": 2}], \"1st key\": \"v\"}}");
-            var xml = new JSONXml(json);
+            var xml = new MappedJSONXml(json);
             XmlDocument doc = xml.ToXml("my doc");
             Assert.Equal("my_doc", doc.DocumentElement.Name);
             Assert.Equal("v", doc.SelectSingleNode("/my_doc/team/_st_key").InnerText);
             Assert.Same(json.GetJSONObject("team"), xml.SelectSingleNode("/jsondoc/team"));
+            // Every document replaces the element map of the one before.
+            Assert.Equal(3, xml.Mapped);
             Assert.Null(xml.SelectSingleNode("team/name"));
             JSONArray members = xml.SelectNodes("team/member");
             Assert.Equal(2, members.GetJSONObject(1).GetInt("id"));
             Assert.Equal(new object[] { null }, xml.SelectNodes("team/name").ToArray());
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"?><jsondoc><team><name>a b</name><member><id>1</id></member>", xml.ToString());
+            Assert.Equal(3, xml.Mapped);
             Assert.Equal("<jsondoc><json><x>1</x></json><json><x>2</x></json></jsondoc>",
                 new JSONXml(new JSONArray("[{\"x\":1},{\"x\":2}]")).ToXml().OuterXml);
         }

@@ -56,8 +56,10 @@ namespace SYVAZO.JSON
 			foreach (string p in path) {
 				if( value is JSONObject )
 					value = (value as JSONObject).Get(p);
-				else
+				else if( value is JSONArray )
 					value = (value as JSONArray).Get(Convert.ToInt32(p));
+				else
+					throw new JSONException("The path goes on at \"" + p + "\" past a value that is not a JSONObject or a JSONArray.");
 			}
 			return value;
 		}

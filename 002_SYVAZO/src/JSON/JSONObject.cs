@@ -110,7 +110,8 @@ namespace SYVAZO.JSON
         {
             Object o = this;
             foreach (String key in path)
-                o = o is JSONObject ? (o as JSONObject).Get(key) : (o as JSONArray).Get(Convert.ToInt32(key));
+                o = o is JSONObject ? (o as JSONObject).Get(key) : o is JSONArray ? (o as JSONArray).Get(Convert.ToInt32(key))
+                    : throw new JSONException("The path goes on at \"" + key + "\" past a value that is not a JSONObject or a JSONArray.");
             return o;
         }
         public Boolean GetBoolean(String key)
@@ -589,12 +590,20 @@ namespace SYVAZO.JSON
             KnownType kt = _knownTypes.Find(k => k.type == o.GetType());
             if (kt != null)
                 return kt.ToJSON(o);
+            if (o is IList)
+            {
+                JSONArray items = new JSONArray();
+                foreach (Object item in (IList)o)
+                    items.Put(Encode(item));
+                return new JSONObject().Put(GetTypeKey(o.GetType()), items);
+            }
             if (o.GetType().IsClass && !o.GetType().IsPrimitive && !o.GetType().FullName.StartsWith("System."))
             {
                 String key = GetTypeKey(o.GetType());
                 JSONObject jsonObj = new JSONObject().Put(key, new JSONObject());
                 foreach (PropertyInfo property in o.GetType().GetProperties())
-                    jsonObj.GetJSONObject(key).Put(property.Name, Encode(property.GetValue(o, null), GetTypeKey(property.PropertyType)));
+                    if (property.GetIndexParameters().Length == 0)
+                        jsonObj.GetJSONObject(key).Put(property.Name, Encode(property.GetValue(o, null), GetTypeKey(property.PropertyType)));
                 return jsonObj;
             }
             if (o.GetType().IsValueType && !o.GetType().IsEnum && !o.GetType().IsPrimitive && !o.GetType().FullName.StartsWith("System."))
@@ -623,6 +632,19 @@ namespace SYVAZO.JSON
                     if (kt != null)
                         return kt.FromJSON(o);
 
+                    if (o.OptJSONArray(key) != null)
+                    {
+                        Type t = GetObjectType(key);
+                        JSONArray items = o.GetJSONArray(key);
+                        IList list = t.IsArray ? Array.CreateInstance(t.GetElementType(), items.Count) : (IList)System.Activator.CreateInstance(t);
+                        for (int i = 0; i < items.Count; i++)
+                            if (t.IsArray)
+                                list[i] = Decode(items.GetJSONObject(i));
+                            else
+                                list.Add(Decode(items.GetJSONObject(i)));
+                        return list;
+                    }
+
                     if (o.OptJSONObject(key) != null)
                     {
                         Type t = GetObjectType(key);
@@ -631,7 +653,8 @@ namespace SYVAZO.JSON
                         if (t.IsClass)
                         {
                             foreach (PropertyInfo property in t.GetProperties())
-                                property.SetValue(obj, Decode(data.GetJSONObject(property.Name)), null);
+                                if (property.CanWrite && property.GetIndexParameters().Length == 0)
+                                    property.SetValue(obj, Decode(data.GetJSONObject(property.Name)), null);
                             return obj;
                         }
                         else if (t.IsValueType)
@@ -666,6 +689,8 @@ namespace SYVAZO.JSON
         static Type GetObjectType(string typeKey)
         {
             int sIndex = typeKey.IndexOf(':');
+            if (sIndex < 0)
+                throw new JSONException("JSONObject.Decode: Unsupported object: " + typeKey);
             string typeName = typeKey.Substring(sIndex + 1);
             string assembly = typeKey.Substring(0, sIndex);
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())

@@ -164,8 +164,8 @@ namespace SYVAZO.JSON
             parentNode.AppendChild(element);
             // For a JSONObject, make it ready for recursion via object map (since we now posess our own element there)
             if (value is JSONObject) {
-                // The element was just created, so this key is never already present. Entries are
-                // only added, so the map also keeps the elements of every earlier ToXml call.
+                // The element was just created, so this key is never already present. The map is
+                // cleared for each new document, so it holds the elements of the latest one only.
                 _objectMap.Add(element, value as JSONObject);
                 var en = (value as JSONObject).GetEnumerator();
                 while (en.MoveNext()) {
@@ -187,6 +187,7 @@ namespace SYVAZO.JSON
 
         protected XmlDocument ToXml(JSONObject json, string documentElementLocalName = DefaultDocumentElementName) {
             var doc = new XmlDocument();
+            _objectMap.Clear();
             // Coerced, so a name like "my doc" becomes my_doc.
             var parentElement = doc.CreateElement(MakeValidXmlElementName(documentElementLocalName, Replacement));
             doc.AppendChild(parentElement);
@@ -201,6 +202,7 @@ namespace SYVAZO.JSON
 
         protected XmlDocument ToXml(JSONArray json, string documentElementLocalName = DefaultDocumentElementName) {
             var doc = new XmlDocument();
+            _objectMap.Clear();
             var parentElement = doc.CreateElement(MakeValidXmlElementName(documentElementLocalName, Replacement));
             doc.AppendChild(parentElement);
             // Array items become sibling children named by _arrayElementName, e.g. [{..},{..}]

@@ -181,7 +181,7 @@ namespace SYVAZO.Utilities
 			// Order matters: dots and colons are trimmed before whitespace, so " .a:b. " ends as
 			// ".ab.", while "a:b." ends as "ab". Any colon left after trimming is removed. Null
 			// text throws ArgumentNullException from Regex.Replace.
-			return Regex.Replace(text, @"[^\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD\u10000-\u10FFFF]", "").Trim('.', ':').Trim().Replace(":", "");
+			return Regex.Replace(text, @"([\uD800-\uDBFF][\uDC00-\uDFFF])|[^\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD]", "$1").Trim('.', ':').Trim().Replace(":", "");
 		}
 
 		#endregion
