@@ -1,5 +1,5 @@
 /*
- * Stand-in for the JSON-over-TCP schema server that JsonTcpSchemaLoader (003) reads schemas from;
+ * Stand-in for the JSON-over-TCP schema server that JsonTcpSchemaLoader reads schemas from;
  * that server cannot be had, so this small program replaces it for tests and local use.
  * It answers each request from the real JDBC DatabaseMetaData of the database it names.
  *
