@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
@@ -44,7 +43,7 @@ namespace Marshal.Schema
 				// changed later.
 				if (TableJsonFinder.Count == 0)
 				{
-					foreach (JSONObject j in (ArrayList)_cache.GetJSONArray("tables"))
+					foreach (JSONObject j in _cache.GetJSONArray("tables"))
 					{
 						// Keys are the quoted name alone when the schema is empty, else
 						// "schema.name" with both parts quoted; GetSchema lookups must build the
@@ -56,7 +55,7 @@ namespace Marshal.Schema
 							TableJsonFinder.Add(key, j);
 					}
 
-					foreach (JSONObject j in (ArrayList)_cache.GetJSONArray("views"))
+					foreach (JSONObject j in _cache.GetJSONArray("views"))
 					{
 						string key = string.IsNullOrEmpty(j.GetString("tableSchem")) ? Quote(j.GetString("name"), _database) : string.Format("{0}.{1}", Quote(j.GetString("tableSchem"), _database), Quote(j.GetString("name"), _database));
 						if (!TableJsonFinder.ContainsKey(key))
@@ -103,9 +102,9 @@ namespace Marshal.Schema
 				_quotedIdentifierPattern = _cache.GetJSONObject(KeySchemaLoader).OptString(KeyQuotedIdentifierPattern);
 				// Loading counts as successful only when a non-blank connection string is present,
 				// even though all schema data above was read.
-				_successfyllyLoaded = true;
+				_successfullyLoaded = true;
 				if (string.IsNullOrWhiteSpace(_connectionString))
-					_successfyllyLoaded = false;
+					_successfullyLoaded = false;
 			}
 			catch (Exception ex)
 			{
@@ -121,7 +120,7 @@ namespace Marshal.Schema
 			{
 				try
 				{
-					foreach (JSONObject j in (ArrayList)_cache.GetJSONArray("tables"))
+					foreach (JSONObject j in _cache.GetJSONArray("tables"))
 					{
 						schema.AddTable(new Table(schema, j.OptString("name"), j.OptString("tableCat"), j.OptString("tableSchem"), loadAll));
 					}
@@ -143,7 +142,7 @@ namespace Marshal.Schema
 			{
 				try
 				{
-					foreach (JSONObject j in (ArrayList)_cache.GetJSONArray("views"))
+					foreach (JSONObject j in _cache.GetJSONArray("views"))
 					{
 						schema.AddView(new View(schema, j.OptString("name"), j.OptString("tableCat"), j.OptString("tableSchem"), loadAll));
 					}
@@ -169,7 +168,7 @@ namespace Marshal.Schema
 				{
 					if (j.OptJSONArray("columns") != null)
 					{
-						foreach (JSONObject jj in (ArrayList)j.GetJSONArray("columns"))
+						foreach (JSONObject jj in j.GetJSONArray("columns"))
 						{
 							ts.AddColumn(new Column(ts, jj));
 						}
@@ -194,11 +193,11 @@ namespace Marshal.Schema
 				{
 					if (j.OptJSONArray("indexes") != null)
 					{
-						foreach (JSONObject jj in (ArrayList)j.GetJSONArray("indexes"))
+						foreach (JSONObject jj in j.GetJSONArray("indexes"))
 						{
 							// Absent indexType or nonUnique default to 0.
 							Index idx = new Index(t, jj.OptString("name"), jj.OptInt("indexType") ?? 0, jj.OptInt("nonUnique") ?? 0);
-							foreach (JSONObject jjj in (ArrayList)jj.GetJSONArray("columns"))
+							foreach (JSONObject jjj in jj.GetJSONArray("columns"))
 							{
 								idx.AddColumn(new Column(t, jjj));
 							}
@@ -227,14 +226,14 @@ namespace Marshal.Schema
 				{
 					if (j.OptJSONArray("fkIn") != null)
 					{
-						foreach (JSONObject jj in (ArrayList)j.GetJSONArray("fkIn"))
+						foreach (JSONObject jj in j.GetJSONArray("fkIn"))
 						{
 							// Foreign key entries without a keys array are skipped, not added
 							// empty.
 							if (jj.OptJSONArray("keys") != null)
 							{
 								ForeignKey fk = new ForeignKey();
-								foreach (JSONObject jjj in (ArrayList)jj.GetJSONArray("keys"))
+								foreach (JSONObject jjj in jj.GetJSONArray("keys"))
 								{
 									fk.Keys.Add(new Key(t.DBSchema,
 														jjj.OptString("pkTableCat"),
@@ -256,12 +255,12 @@ namespace Marshal.Schema
 					
 					if (j.OptJSONArray("fkOut") != null)
 					{
-						foreach (JSONObject jj in (ArrayList)j.GetJSONArray("fkOut"))
+						foreach (JSONObject jj in j.GetJSONArray("fkOut"))
 						{
 							if (jj.OptJSONArray("keys") != null)
 							{
 								ForeignKey fk = new ForeignKey();
-								foreach (JSONObject jjj in (ArrayList)jj.GetJSONArray("keys"))
+								foreach (JSONObject jjj in jj.GetJSONArray("keys"))
 								{
 									fk.Keys.Add(new Key(t.DBSchema,
 														jjj.OptString("pkTableCat"),

@@ -441,17 +441,17 @@ namespace Marshal.Schema
             // SMALLINT gives short, which comes back as NVARCHAR.
             if ( t == typeof(byte[]) )
                 return ColumnType.LONGVARBINARY;
-            if ( t == typeof(bool) || t == typeof(System.Boolean) )
+            if ( t == typeof(bool) )
                 return ColumnType.BIT;
             if ( t == typeof(float) )
                 return ColumnType.FLOAT;
             if ( t == typeof(double) )
                 return ColumnType.DOUBLE;
-            if ( t == typeof(decimal) || t == typeof(System.Decimal) )
+            if ( t == typeof(decimal) )
                 return ColumnType.DECIMAL;
             if ( t == typeof(DateTime) )
                 return ColumnType.TIMESTAMP;
-            if ( t == typeof(int) || t == typeof(System.Int32))
+            if ( t == typeof(int) )
                 return ColumnType.INTEGER;
             if (t == typeof(long))
                 return ColumnType.BIGINT;

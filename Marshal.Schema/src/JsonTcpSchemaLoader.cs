@@ -110,7 +110,7 @@ namespace Marshal.Schema
       {
          try
          {
-            if (!_successfyllyLoaded)
+            if (!_successfullyLoaded)
             {
                JSONObject json = JsonTcpSchemaLoader.GetSchema(Host, Port, ConnectionString,
                   ForName, null, null, null, null, null, true,
@@ -123,7 +123,7 @@ namespace Marshal.Schema
                _dataSourceProductName = m.OptString("database_product_name");
                _quotedIdentifierPattern = m.OptString("identifier_quote_string");
                _database = ResolveDatabase();
-               _successfyllyLoaded = true;
+               _successfullyLoaded = true;
             }
          }
          catch (Exception e)
@@ -164,7 +164,7 @@ namespace Marshal.Schema
                   throw e;
                }
             }
-            schema.Tables.Sort(new Comparison<Table>(TableSchema.Sort));
+            schema.Tables.Sort(TableSchema.Sort);
          }
       }
 
@@ -197,7 +197,7 @@ namespace Marshal.Schema
                   throw e;
                }
             }
-            schema.Views.Sort(new Comparison<View>(TableSchema.Sort));
+            schema.Views.Sort(TableSchema.Sort);
          }
       }
 
@@ -227,7 +227,7 @@ namespace Marshal.Schema
                   string columnName = j.OptString("column_name");
                   // (DATA_TYPE int) => SQL type from java.sql.Types
                   string sqlType = (j.OptInt("data_type") is int) ? 
-                     (j.OptInt("data_type") as int?).Value.ToString() : null;
+                     j.OptInt("data_type").Value.ToString() : null;
                   // (TYPE_NAME String) => Data source dependent type name, for a UDT the type name is fully qualified
                   string typeName = j.OptString("type_name");
                   // (COLUMN_SIZE int) => column size.
@@ -235,24 +235,24 @@ namespace Marshal.Schema
                   // no PRECISION beside COLUMN_SIZE: NUM_PREC_RADIX is a radix (typically either 10 or 2)
                   int size = columnSize ?? 0;
                   // not defined in System.Data.SqlClient.SqlConnection.GetSchema("Columns")
-                  int hashColumnSize = 0;
+                  int bufferLength = 0;
                   // (NULLABLE int) => is NULL allowed.
                   bool nullable = j.OptBoolean("nullable") ?? false;
                   // (COLUMN_DEF String) => default value for the column, which should be interpreted as a string when the value is enclosed in single quotes (may be null)
                   string columnDef = j.OptString("column_def");
                   // (DECIMAL_DIGITS int) => standard scale (scale) of mapped type(s)
-                  int? decimalDigits = j.OptInt("decimal_digits");
-                  int? radix = null;
-                  int scale = Math.Max(decimalDigits ?? 0, radix ?? 0);
+                  int? rawDecimalDigits = j.OptInt("decimal_digits");
+                  int? scale = null;
+                  int decimalDigits = Math.Max(rawDecimalDigits ?? 0, scale ?? 0);
                   // (ORDINAL_POSITION int) => index of column in table (starting at 1)
                   int? ordinalPosition = j.OptInt("ordinal_position");
-                  string collationName = ts.Name;
+                  string tableName = ts.Name;
 
                   ts.AddColumn(
                      new Column(ts, tableCat, tableSchem, columnName,
-                        sqlType, typeName, columnSize, null, size, hashColumnSize, nullable,
-                        columnDef, decimalDigits, radix, scale, ordinalPosition,
-                        collationName)
+                        sqlType, typeName, columnSize, null, size, bufferLength, nullable,
+                        columnDef, rawDecimalDigits, scale, decimalDigits, ordinalPosition,
+                        tableName)
                    );
                }
             }

@@ -47,7 +47,7 @@ namespace Marshal.Schema
 			_password = password;
 		}
 		#endregion
-		#region Helper Fuctorions
+		#region Helper Functions
 		public string ConnectionStringWithLoginInformation()
 		{
 			OdbcConnectionStringBuilder csb = new OdbcConnectionStringBuilder(ConnectionString);
@@ -116,7 +116,7 @@ namespace Marshal.Schema
 		{
 			try
 			{
-				if (!_successfyllyLoaded)
+				if (!_successfullyLoaded)
 				{
 					using (DataTable table = GetSchema(ConnectionString, UserID, Password, "DataSourceInformation", new string[] { }))
 					{
@@ -124,7 +124,7 @@ namespace Marshal.Schema
 						{
 							_dataSourceProductName = row["DataSourceProductName"].ToString();
 							_quotedIdentifierPattern = row["QuotedIdentifierPattern"].ToString();
-							_successfyllyLoaded = true;
+							_successfullyLoaded = true;
 						}
 					}
 					_database = ResolveDatabase();

@@ -31,14 +31,14 @@ namespace Marshal.Schema
 		public static EDBSchemaExceptionHandling ExceptionHandling { get { return _exceptionHandling; } set { _exceptionHandling = value; } }
 		public string ConnectionString { get { return _connectionString; } }
 		public EDatabase Database { get { return _database; } }
-		public bool SuccessfullyLoaded { get { return _successfyllyLoaded; } }
+		public bool SuccessfullyLoaded { get { return _successfullyLoaded; } }
 
 		public string[] RestrictionValues { get { return _restrictionValues; } }
 		public string DataSourceProductName { get { return _dataSourceProductName; } }
 		public string QuotedIdentifierPattern { get { return _quotedIdentifierPattern; } }
 
 		protected string _connectionString;
-		protected bool _successfyllyLoaded;
+		protected bool _successfullyLoaded;
 		protected string _dataSourceProductName;
 		protected string _quotedIdentifierPattern;
 		protected EDatabase _database = EDatabase.unknown;
