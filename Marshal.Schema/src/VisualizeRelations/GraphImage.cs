@@ -76,7 +76,7 @@ namespace Marshal.Schema.VisualizeRelations
             o.Write((short)0); o.Write(stretchWords); o.Write((short)0);
             o.Write(5); o.Write((short)0x20B); o.Write((short)0); o.Write((short)0);
             o.Write(5); o.Write((short)0x20C); o.Write(h); o.Write(w);
-            o.Write(stretchWords); o.Write((short)0xF43); o.Write(0xCC0020); o.Write((short)0);
+            o.Write(stretchWords); o.Write((short)0xF43); o.Write((int)CopyPixelOperation.SourceCopy); o.Write((short)0);
             foreach (short word in new short[] { h, w, 0, 0, h, w, 0, 0 })
                 o.Write(word);
             o.Write(dib);

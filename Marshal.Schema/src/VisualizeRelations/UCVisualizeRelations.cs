@@ -165,9 +165,9 @@ namespace Marshal.Schema.VisualizeRelations
                 if (schema != _schema)
                 {
                     _tablesToolStripComboBox.Items.Clear();
-                    foreach (Table table2 in schema.Tables)
+                    foreach (Table t in schema.Tables)
                     {
-                        _tablesToolStripComboBox.Items.Add(table2.NameWithSchema(true));
+                        _tablesToolStripComboBox.Items.Add(t.NameWithSchema(true));
                     }
                     _schema = schema;
                 }

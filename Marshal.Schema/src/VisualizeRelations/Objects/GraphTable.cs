@@ -26,7 +26,7 @@ namespace Marshal.Schema.VisualizeRelations.Objects
     /// gives a rectangle at (125, 25).
     /// </summary>
     public GraphTable( Graph graph, Point location, Table table )
-      : this( graph, new Rectangle( location.X - 75, location.Y - 75, 150, 150 ), table )
+      : this( graph, new Rectangle( location.X - Graph.BoxSize.Width / 2, location.Y - Graph.BoxSize.Height / 2, Graph.BoxSize.Width, Graph.BoxSize.Height ), table )
     {
      
     }
@@ -108,7 +108,7 @@ namespace Marshal.Schema.VisualizeRelations.Objects
     }
 
     public GraphTableFk( Graph graph, Point location, ForeignKey fk, Table table )
-      : this( graph, new Rectangle( location.X - 75, location.Y - 75, 150, 150 ), fk, table )
+      : this( graph, new Rectangle( location.X - Graph.BoxSize.Width / 2, location.Y - Graph.BoxSize.Height / 2, Graph.BoxSize.Width, Graph.BoxSize.Height ), fk, table )
     {
 
     }
@@ -126,7 +126,7 @@ namespace Marshal.Schema.VisualizeRelations.Objects
     }
 
     public GraphTableFkIn( Graph graph, Point location, ForeignKey fk )
-      : this( graph, new Rectangle( location.X - 75, location.Y - 75, 150, 150 ), fk )
+      : this( graph, new Rectangle( location.X - Graph.BoxSize.Width / 2, location.Y - Graph.BoxSize.Height / 2, Graph.BoxSize.Width, Graph.BoxSize.Height ), fk )
     {
 
     }
@@ -143,7 +143,7 @@ namespace Marshal.Schema.VisualizeRelations.Objects
     }
 
     public GraphTableFkOut( Graph graph, Point location, ForeignKey fk )
-      : this( graph, new Rectangle( location.X - 75, location.Y - 75, 150, 150 ), fk )
+      : this( graph, new Rectangle( location.X - Graph.BoxSize.Width / 2, location.Y - Graph.BoxSize.Height / 2, Graph.BoxSize.Width, Graph.BoxSize.Height ), fk )
     {
 
     }
