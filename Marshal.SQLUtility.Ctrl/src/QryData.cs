@@ -38,7 +38,7 @@ namespace Marshal.SQLUtility.Ctrl
         {
             // Any type not matched below, including a null DataType, falls back to NVarChar.
             OdbcType retType = OdbcType.NVarChar;
-            if( DataType == typeof(string) || DataType == typeof(string) )
+            if( DataType == typeof(string) )
             {
                 retType = OdbcType.NVarChar;
             }
@@ -46,7 +46,7 @@ namespace Marshal.SQLUtility.Ctrl
             {
                 retType = OdbcType.SmallInt;
             }
-            else if( DataType == typeof(Int32) || DataType == typeof(int))
+            else if( DataType == typeof(Int32))
             {
                 retType = OdbcType.Int;
             }

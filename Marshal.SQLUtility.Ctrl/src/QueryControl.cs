@@ -319,7 +319,7 @@ namespace Marshal.SQLUtility.Ctrl
     
     #region Schema SchemaTree
 
-    private string SchemaTree_TableChemaTooltip(TableSchema tableSchema)
+    private string SchemaTree_TableSchemaTooltip(TableSchema tableSchema)
     {
       return "table_cat: " + tableSchema.Cat + ", table_schem:" + tableSchema.Schem;
     }
@@ -441,7 +441,7 @@ namespace Marshal.SQLUtility.Ctrl
             {
               TreeNode tn = new TreeNode(t.NameWithSchema(true));
               tn.Tag = t;
-              tn.ToolTipText = SchemaTree_TableChemaTooltip(t);
+              tn.ToolTipText = SchemaTree_TableSchemaTooltip(t);
               tn.SelectedImageKey = tn.ImageKey = "table_d.png";
               this._schemaTreeView.Nodes["_schemaNode"].Nodes["_tablesNode"].Nodes.Add(tn);
             }
@@ -475,7 +475,7 @@ namespace Marshal.SQLUtility.Ctrl
             {
               TreeNode tn = new TreeNode(v.NameWithSchema(true));
               tn.Tag = v;
-              tn.ToolTipText = SchemaTree_TableChemaTooltip(v);
+              tn.ToolTipText = SchemaTree_TableSchemaTooltip(v);
               tn.SelectedImageKey = tn.ImageKey = "view_d.png";
               this._schemaTreeView.Nodes["_schemaNode"].Nodes["_viewsNode"].Nodes.Add(tn);
             }

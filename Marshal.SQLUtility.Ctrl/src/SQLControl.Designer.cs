@@ -47,7 +47,7 @@ namespace Marshal.SQLUtility.Ctrl
             this.label2 = new System.Windows.Forms.Label();
             this._columnDataGridView = new System.Windows.Forms.DataGridView();
             this._columnNameColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this._columnDataypeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this._columnDataTypeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this._columnNullableColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this._columnDefaultColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this._columnBufferLengthColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -316,7 +316,7 @@ namespace Marshal.SQLUtility.Ctrl
             this._columnDataGridView.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this._columnDataGridView.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this._columnNameColumn,
-            this._columnDataypeColumn,
+            this._columnDataTypeColumn,
             this._columnNullableColumn,
             this._columnDefaultColumn,
             this._columnBufferLengthColumn,
@@ -337,12 +337,12 @@ namespace Marshal.SQLUtility.Ctrl
             this._columnNameColumn.ReadOnly = true;
             this._columnNameColumn.Width = 200;
             // 
-            // _columnDataypeColumn
+            // _columnDataTypeColumn
             // 
-            this._columnDataypeColumn.HeaderText = "Intrinsic Datatype";
-            this._columnDataypeColumn.Name = "_columnDataypeColumn";
-            this._columnDataypeColumn.ReadOnly = true;
-            this._columnDataypeColumn.Width = 120;
+            this._columnDataTypeColumn.HeaderText = "Intrinsic Datatype";
+            this._columnDataTypeColumn.Name = "_columnDataTypeColumn";
+            this._columnDataTypeColumn.ReadOnly = true;
+            this._columnDataTypeColumn.Width = 120;
             // 
             // _columnNullableColumn
             // 
@@ -845,7 +845,7 @@ namespace Marshal.SQLUtility.Ctrl
         private System.Windows.Forms.DataGridViewTextBoxColumn _foundNullableColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn _foundColumnDefaultValue;
         private System.Windows.Forms.DataGridViewTextBoxColumn _columnNameColumn;
-        private System.Windows.Forms.DataGridViewTextBoxColumn _columnDataypeColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn _columnDataTypeColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn _columnNullableColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn _columnDefaultColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn _columnBufferLengthColumn;

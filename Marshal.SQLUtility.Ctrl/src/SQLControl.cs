@@ -278,17 +278,17 @@ namespace Marshal.SQLUtility.Ctrl
         /// </summary>
         int GetLastQueryTabIndex()
         {
-            int lastQuevryQueryTabIndex = -1;
+            int lastQueryTabIndex = -1;
 
             for (int i = 0; i < _tabControl.TabPages.Count; i++)
             {
                 if (_tabControl.TabPages[i].Text.StartsWith("Query"))
                 {
-                    lastQuevryQueryTabIndex = i;
+                    lastQueryTabIndex = i;
                 }
             }
 
-            return lastQuevryQueryTabIndex;
+            return lastQueryTabIndex;
         }
 
         int CountQueryTabs()
@@ -763,7 +763,7 @@ namespace Marshal.SQLUtility.Ctrl
                                         ReportStatus("Searching for <" + _rxValueTextBox.Text + "> in " + c.QuotedSchemaColumnName + ".");
 
                                         FindDataControl fd = new FindDataControl();
-                                        if (fd.Execute(c, (string)_rxValueTextBox.Text, findOp) > 0)
+                                        if (fd.Execute(c, _rxValueTextBox.Text, findOp) > 0)
                                         {
                                             _resultFlowLayoutPanel.Controls.Add(fd);
                                             fd.Width = _resultFlowLayoutPanel.Width - 25;
